@@ -69,5 +69,6 @@ public class CameraColidor : MonoBehaviour
     
     void DestroyPlayer()
     {
+        Destroy(playerObject);
     }
 }
