@@ -21,8 +21,8 @@ public class JobTests
     static RM Bars => Object.FindObjectOfType<RM>();
     static Transform[] Children(string name) => Scenes.Find(name).transform.Cast<Transform>().ToArray();
 
-    /// <summary>A fresh run, as the program starts it: the menu's first frame, then scene, not yet started.</summary>
-    void Open(int scene)
+    /// <summary>A fresh run, as the program starts it: the menu's first frame, then scene and, if start, its first frame.</summary>
+    void Open(int scene, bool start = true)
     {
         Console.SetError(log);
         Time.timeScale = 1;
@@ -32,7 +32,9 @@ public class JobTests
         Scenes.Register();
         Engine.Load(0);
         Engine.Step(F);
-        if (scene > 0) Engine.Load(scene);
+        if (scene == 0) return;
+        Engine.Load(scene);
+        if (start) Engine.Step(F);
     }
 
     [Fact]
@@ -74,6 +76,7 @@ public class JobTests
         Engine.Step(F);
         Assert.Same(first, Audio);
         Assert.Single(Engine.objects, g => g.name == "AudioManager");
+        Assert.True(first.musicSource.isPlaying);
 
         Audio.PlaySFX("Salt");
         Audio.PlayJS("JS");
@@ -106,7 +109,6 @@ public class JobTests
     public void DragLaunchesTheBallWhileThereIsEnergy()
     {
         Open(1);
-        Engine.Step(F);
         float energy = Bars.slider2.value;
         Scenes.Drag(-120, 0);
         var body = Ball.GetComponent<Rigidbody2D>();
@@ -133,7 +135,6 @@ public class JobTests
     public void EnergyAndSanityDrainAndStopAtZero()
     {
         Open(1);
-        Engine.Step(F);
         Bars.slider2.value = 5;
         Bars.slider1.value = 2;
         Scenes.Run(1);
@@ -154,7 +155,6 @@ public class JobTests
     public void EachPickupInRangeRaisesSanity()
     {
         Open(1);
-        Engine.Step(F);
         Bars.decreaseSpeed2 = 0;
         Bars.slider1.value = 5;
         Ball.transform.position = new Vector3(0, 20, 0);
@@ -173,7 +173,6 @@ public class JobTests
     public void CollectingAPickupScoresRefillsAndPulses()
     {
         Open(1);
-        Engine.Step(F);
         int before = PlayerPrefs.GetInt("score", 0);
         Bars.slider2.value = 5;
         var pickup = Children("Scoruri")[0].gameObject;
@@ -196,7 +195,6 @@ public class JobTests
     public void ASpikeCostsEnergyAndEndsTheRun()
     {
         Open(1);
-        Engine.Step(F);
         var spike = Children("Tepi")[0].gameObject;
         spike.transform.position = Ball.transform.position;
         float energy = Bars.slider2.value;
@@ -220,7 +218,6 @@ public class JobTests
     public void APickupPullsTheBall()
     {
         Open(1);
-        Engine.Step(F);
         Children("Scoruri")[0].position = Ball.transform.position + new Vector3(0.5f, 0, 0);
         Engine.Step(F);
         var velocity = Ball.GetComponent<Rigidbody2D>().velocity;
@@ -232,7 +229,6 @@ public class JobTests
     public void LavaKillsThePlayer()
     {
         Open(1);
-        Engine.Step(F);
         var ball = Ball;
         Object.DontDestroyOnLoad(ball); // so that only DestroyPlayer can remove it
         ball.transform.position = new Vector3(0, -7.8f, 0);
@@ -255,7 +251,6 @@ public class JobTests
     public void CameraFollowsTheBallUntilItMeetsTheLava()
     {
         Open(1);
-        Engine.Step(F);
         var camera = Camera.main;
         Ball.transform.position = new Vector3(1, -3, 0);
         Scenes.Run(3);
@@ -273,7 +268,6 @@ public class JobTests
     public void EmptyEnergyShowsTheJumpScareOnce()
     {
         Open(1);
-        Engine.Step(F);
         Bars.slider2.value = 0.01f;
         Engine.Step(F);
         Assert.Equal(0f, Bars.slider2.value);
@@ -298,7 +292,6 @@ public class JobTests
     public void PickupsFillEachCellOfTheGrid()
     {
         Open(1);
-        Engine.Step(F);
         var cells = Children("Scoruri").Select(t => (Mathf.FloorToInt(t.position.x - 2), Mathf.FloorToInt((t.position.y + 5) * 2))).ToList();
         Assert.Equal(400, cells.Count);
         Assert.Equal(400, cells.Distinct().Count());
@@ -308,7 +301,7 @@ public class JobTests
     [Fact]
     public void SpikesFillTheGridButNearThePlayer()
     {
-        Open(1);
+        Open(1, false);
         Ball.transform.position = new Vector3(-12, 0, 0);
         Engine.Step(F);
         var spikes = Children("Tepi");
@@ -320,12 +313,16 @@ public class JobTests
     public void LampMovesTowardItsDistanceTarget()
     {
         Open(1);
-        Engine.Step(F);
         var lamp = Scenes.Find("Lampa").GetComponent<Light2D>();
         Assert.Equal(0f, lamp.intensity);
         Ball.transform.position = new Vector3(0, 5, 0);
         Scenes.Run(0.3f);
         Assert.Equal(0.3, lamp.intensity, 0.04);
+        Scenes.Run(1);
+        Assert.Equal(0.5, lamp.intensity, 0.04);
+
+        Scenes.Find("Lampa").GetComponent<Abs>().lightSource = null;
+        Ball.transform.position = default;
         Scenes.Run(1);
         Assert.Equal(0.5, lamp.intensity, 0.04);
     }
@@ -334,7 +331,6 @@ public class JobTests
     public void TrailGetsDenserAsTheBallComesCloser()
     {
         Open(1);
-        Engine.Step(F);
         var trail = Scenes.Find("Urma").GetComponent<TrailRenderer>();
         Assert.Equal(8, trail.positionCount);
         Ball.transform.position = new Vector3(0, 2.05f, 0);
@@ -343,13 +339,17 @@ public class JobTests
         Ball.transform.position = new Vector3(0, -1.5f, 0);
         Scenes.Run(0.2f);
         Assert.Equal(0, trail.positionCount);
+
+        Scenes.Find("Urma").GetComponent<LightSourceTrail>().lightSource = null;
+        Ball.transform.position = new Vector3(0, 2.05f, 0);
+        Engine.Step(F);
+        Assert.Equal(0, trail.positionCount);
     }
 
     [Fact]
     public void TouchedOrbLetsTheBallThroughAndFades()
     {
         Open(1);
-        Engine.Step(F);
         var orb = Scenes.Find("Glob").GetComponent<ScoreDes>();
         Ball.transform.position = new Vector3(0, 2.5f, 0);
         Engine.Step(F);
@@ -364,7 +364,6 @@ public class JobTests
     public void BallDebugLogsVelocityAndCollisions()
     {
         Open(1);
-        Engine.Step(F);
         Assert.Contains("Collision with Main Camera", log.ToString());
         Ball.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -3);
         Engine.Step(F);
