@@ -40,27 +40,22 @@ public class JobTests
     [Fact]
     public void MenuButtons()
     {
+        // Presses a button of the scene's menu; the music plays when the next scene starts.
+        void Press(Action<MainMenu> button, int scene)
+        {
+            button(Object.FindObjectOfType<MainMenu>());
+            Engine.Step(F);
+            Assert.Equal(scene, Engine.scene);
+            Assert.Equal("MusicaMeniu", Audio.musicSource.clip.name);
+            Assert.True(Audio.musicSource.isPlaying);
+            Engine.Load(2);
+            Audio.PauseMusic();
+        }
+
         Open(0);
-        Object.FindObjectOfType<MainMenu>().Play();
-        Engine.Step(F);
-        Assert.Equal(1, Engine.scene);
-        Assert.Equal("MusicaMeniu", Audio.musicSource.clip.name);
-        Assert.True(Audio.musicSource.isPlaying);
-
-        Engine.Load(2);
-        Audio.PauseMusic();
-        Object.FindObjectOfType<MainMenu>().PlayAgain();
-        Engine.Step(F);
-        Assert.Equal(1, Engine.scene);
-        Assert.True(Audio.musicSource.isPlaying);
-
-        Engine.Load(2);
-        Audio.PauseMusic();
-        Object.FindObjectOfType<MainMenu>().ReturnTo();
-        Engine.Step(F);
-        Assert.Equal(0, Engine.scene);
-        Assert.True(Audio.musicSource.isPlaying);
-
+        Press(menu => menu.Play(), 1);
+        Press(menu => menu.PlayAgain(), 1);
+        Press(menu => menu.ReturnTo(), 0);
         Object.FindObjectOfType<MainMenu>().QuitGame();
         Assert.True(Engine.quit);
     }
