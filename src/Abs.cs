@@ -40,14 +40,14 @@ public class Abs : MonoBehaviour
         // the target.
         if (currentIntensity < targetIntensity)
         {
-            currentIntensity += intensityChange;
+            currentIntensity = Mathf.Min(currentIntensity + intensityChange, targetIntensity);
             Debug.Log("Code merge");
             // The clamp keeps the step from overshooting the configured range.
             currentIntensity = Mathf.Clamp(currentIntensity, minIntensity, maxIntensity);
         }
         else if (currentIntensity > targetIntensity)
         {
-            currentIntensity -= intensityChange;
+            currentIntensity = Mathf.Max(currentIntensity - intensityChange, targetIntensity);
             currentIntensity = Mathf.Clamp(currentIntensity, minIntensity, maxIntensity);
         }
 

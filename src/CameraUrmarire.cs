@@ -18,7 +18,7 @@ public class CameraUrmarire : MonoBehaviour
             Vector3 newPos = new Vector3(target.position.x, target.position.y + yOffset, -10f);
             // The factor FollowSpeed * deltaTime gives a smooth catch-up. With FollowSpeed 0 the
             // camera does not move.
-            transform.position = Vector3.Slerp(transform.position, newPos, FollowSpeed * Time.deltaTime);
+            transform.position = Vector3.Lerp(transform.position, newPos, FollowSpeed * Time.deltaTime);
         }
     }
     void OnCollisionEnter2D(Collision2D collision)

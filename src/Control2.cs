@@ -37,10 +37,9 @@ public class Control2 : MonoBehaviour
         {
             isDragging = false;
 
-            // The force scales with the squared drag length. Example: a clamped drag of 2 with
-            // multiplier 10 gives an impulse of 2 × 20 = 40. minPower and maxPower do not affect
-            // it.
-            GetComponent<Rigidbody2D>().AddForce(direction * force, ForceMode2D.Impulse);
+            // The impulse runs opposite the drag with strength force, kept within minPower..maxPower.
+            // Example: a clamped drag of 2 with multiplier 10 gives 20, held to maxPower 10.
+            GetComponent<Rigidbody2D>().AddForce(direction.normalized * Mathf.Clamp(force, minPower, maxPower), ForceMode2D.Impulse);
         }
     }
     

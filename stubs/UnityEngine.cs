@@ -181,20 +181,6 @@ namespace UnityEngine
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
-        /// <summary>Turns the direction by the angle between a and b, and moves the length linearly.</summary>
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float lengthA = a.magnitude, lengthB = b.magnitude;
-            if (lengthA < 1e-5f || lengthB < 1e-5f) return Lerp(a, b, t);
-            Vector3 from = a / lengthA, to = b / lengthB;
-            double angle = Math.Acos(Math.Clamp(from.x * to.x + from.y * to.y + from.z * to.z, -1, 1));
-            double sine = Math.Sin(angle);
-            if (sine < 1e-5) return Lerp(a, b, t);
-            var direction = from * (float)(Math.Sin((1 - t) * angle) / sine) + to * (float)(Math.Sin(t * angle) / sine);
-            return direction * Mathf.Lerp(lengthA, lengthB, t);
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
@@ -223,6 +209,8 @@ namespace UnityEngine
     {
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0, 1);
+        public static float Min(float a, float b) => Math.Min(a, b);
+        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float InverseLerp(float a, float b, float value) => a == b ? 0 : Clamp01((value - a) / (b - a));
         public static int FloorToInt(float f) => (int)MathF.Floor(f);

@@ -119,11 +119,14 @@ public class JobTests
     }
 
     [Fact]
-    public void MenuBallDragImpulseGrowsWithTheSquareOfTheClampedDrag()
+    public void MenuBallDragImpulseGrowsWithTheDragUpToMaxPower()
     {
         Open(0);
+        var body = Scenes.Find("MenuBall").GetComponent<Rigidbody2D>();
+        Scenes.Drag(-30, 0);
+        Assert.Equal(5, body.velocity.x, 0.001);
         Scenes.Drag(-180, 0);
-        Assert.Equal(40, Scenes.Find("MenuBall").GetComponent<Rigidbody2D>().velocity.x, 0.001);
+        Assert.Equal(15, body.velocity.x, 0.001);
     }
 
     [Fact]
