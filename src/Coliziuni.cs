@@ -61,7 +61,7 @@ public class Coliziuni : MonoBehaviour
             }
             Destroy(other.gameObject);
             GetComponent<Rigidbody2D>().velocity = new Vector2(1, 1);
-            StartCoroutine(IncreaseLight2DIntensity(1f, 2f, lightPulseIntensity));
+            StartCoroutine(IncreaseLight2DIntensity(lightPulseDuration, lightPulseRadius, lightPulseIntensity));
             // pulseIntensityMultiplier is used here as a delay, so the scene reloads 1.5 seconds
             // after the hit.
             Invoke("LoadScene", pulseIntensityMultiplier);
