@@ -157,9 +157,9 @@ public class Coliziuni : MonoBehaviour
     void StopParticles()
     {
         // Only direct children are checked; deeper particle systems keep playing.
-        foreach (Transform tile in transform)
+        foreach (Transform child in transform)
         {
-            ParticleSystem particleSystem = tile.GetComponent<ParticleSystem>();
+            ParticleSystem particleSystem = child.GetComponent<ParticleSystem>();
             if (particleSystem != null)
             {
                 particleSystem.Stop();
