@@ -30,7 +30,7 @@ public class Controller : MonoBehaviour
             dragDirection = (currentPosition - dragStartPosition).normalized;
             // Holding drains energy at decreaseSpeed2 × energyCost per second, in addition to RM's
             // own drain while the button is held.
-            rm.GetComponent<RM>().slider2.value -= rm.GetComponent<RM>().decreaseSpeed2 * rm.GetComponent<RM>().energyCost * Time.deltaTime;
+            rm.slider2.value -= rm.decreaseSpeed2 * rm.energyCost * Time.deltaTime;
 
         }
 
